@@ -73,6 +73,19 @@ public partial class AssetDepot : ScriptableObject
         return null;
     }
 
+    public T FindAsset<T>(string assetName) where T : UnityEngine.Object
+    {
+        for (int i = 0; i < assets.Count; i++)
+        {
+            // The first asset with the name that is also a T wins.
+            if (assets[i].GetName() == assetName && assets[i].GetAsset() is T)
+            {
+                return (T)assets[i].GetAsset();
+            }
+        }
+        return null;
+    }
+
     [Serializable]
     public class Asset
     {

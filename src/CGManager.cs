@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using FullSerializer;
 
 // 本类不负责为进入的CG播放特殊BGM（因为CG也有BGM），所以建议CG中只存在表现型的对话之类的TimelineAsset
 public class CGManager : MonoBehaviour

@@ -141,7 +141,7 @@ public class DialogManager : MonoBehaviour
             if (isLerping)
             {
                 content_Text.text = targetContent.Substring(0, content_Text.text.Length + 1);
-                AudioManager.instance.PlayUISFX("UI/DialogTyping", playRandomPitch: false, volume: 0.5f);
+                AudioManager.instance.PlayUISFX("UI/DialogTyping", cover: false, volume: 0.5f);
             }
         }
 

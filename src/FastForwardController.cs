@@ -98,8 +98,8 @@ public class FastForwardController : MonoBehaviour
     {
         // Loop volume and the post effect are driven each frame by the controller callbacks below,
         // not set once.
-        AudioManager.instance.Play("UI/FastForward", GetComponent<AudioTarget>(), loop:true, random:true, targetVolume:0.45f, pitchRandomize: 0, controllers: new AudioTargetController[] { new AudioTargetController(AudioTargetHandle.Volume, FastForward_Volume, true) });
-        postEffect_FastForward.SetController(new ControllablePostEffect.PostEffectController(FastForward_ChromaticAberration));
+        AudioManager.instance.Play("UI/FastForward", GetComponent<AudioTarget>(), loop:true, volume:0.45f, controllers: new AudioTargetController[] { new AudioTargetController(AudioTargetHandle.Volume, FastForward_Volume, true) });
+        postEffect_FastForward.SetController(new ControllablePostEffect.PostEffectController(FastForward_ChromaticAberration, 5, 0));
     }
 
     private void LateUpdate()

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
 using System.Security.Cryptography;
-using AOT;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using FullSerializer;
 
 [CreateAssetMenu]
 public class IAPBridge : ScriptableObject // 位于 Resources 目录下

@@ -83,8 +83,8 @@ public class NewGameManager : MonoBehaviour
         {
             SaveDataGOG saveData = new SaveDataGOG(
                 characterIdentity: theCharacterSelectionManager.characterIdentity,
-                storyLogName: theCharacterSelectionManager.characterIdentity + "_MainStory",
-                languageConfigIdentity: LocalizationMananger.GetCurrentLanguage(),
+                storyIdentity: theCharacterSelectionManager.characterIdentity + "_MainStory",
+                language: LocalizationMananger.GetCurrentLanguage(),
                 playerName: thePlayerNameInputManager.playerName);
 
             System.Collections.Hashtable param = new System.Collections.Hashtable();

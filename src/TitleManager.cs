@@ -41,7 +41,7 @@ public class TitleManager : MonoBehaviour
     {
         if (GameSettings.isBGMEnabled)
         {
-            AudioManager.instance.Play("Framework/BGM", loop: true, fadeInTime: 0.6f, fadeOutTime: 1.5f);
+            AudioManager.instance.Play("Framework/BGM", loop: true);
         }
         else
         {
