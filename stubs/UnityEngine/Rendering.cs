@@ -78,6 +78,16 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
 		public void SetColor(string name, Color value) { properties[name] = value; }
+
+		/// <summary>
+		/// The textures and the non-zero numbers set on the material, for the screen print.
+		/// </summary>
+		internal string Describe()
+		{
+			return string.Concat(properties.OrderBy(p => p.Key, StringComparer.Ordinal)
+				.Where(p => p.Value is Texture || (p.Value is float f && Math.Round(f, 2) != 0))
+				.Select(p => " " + p.Key + "=" + (p.Value is Texture t ? t.resourcePath ?? t.name : ((float)p.Value).ToString("0.##"))));
+		}
 	}
 
 	public sealed class Mesh : Object
