@@ -64,7 +64,9 @@ namespace Scenes
             InputField field = UI("_NameInputField", window, typeof(Image), typeof(InputField)).GetComponent<InputField>();
             field.textComponent = Label("_Text", field.transform, string.Empty);
             SelectableEX confirm = ExButton("_NameConfirmButton", window, "確定");
-            confirm.gameObject.AddComponent<CanvasGroup>();
+            CanvasGroup confirmGroup = confirm.gameObject.AddComponent<CanvasGroup>();
+            confirmGroup.alpha = 0.1f;
+            confirmGroup.interactable = false;
             Label("_InvalidNameWarning", window, "這個名字不能使用");
             Set(names, "npcNames", new SerializedStringList { list = new List<string> { "Matt", "Jack", "Roy", "Sam", "Leo" } });
             Set(names, "sensitiveWords", new SerializedStringList { list = new List<string> { "fuck", "shit", "admin" } });
