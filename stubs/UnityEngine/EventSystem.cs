@@ -41,7 +41,6 @@ namespace UnityEngine.EventSystems
 		internal static GameObject hovered;
 		internal static GameObject pressed;
 		internal static GameObject pendingTarget;
-		internal static bool pendingMove;
 		internal static bool? pendingPress;
 
 		public static EventSystem current
@@ -145,19 +144,19 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
+		/// <summary>
+		/// The hit under the pointer is found again every frame, so an object that turns off and
+		/// on again under it gets its exit and a new enter, as a raycast would give.
+		/// </summary>
 		internal static void DispatchPointer()
 		{
-			if (pendingMove)
-			{
-				pendingMove = false;
-				GameObject target = HitTest(pendingTarget);
-				List<GameObject> before = Chain(hovered), after = Chain(target);
-				foreach (GameObject g in before.Where(g => !after.Contains(g)))
-					Send<IPointerExitHandler>(g, (h, d) => h.OnPointerExit(d));
-				hovered = target;
-				foreach (GameObject g in after.Where(g => !before.Contains(g)).Reverse())
-					Send<IPointerEnterHandler>(g, (h, d) => h.OnPointerEnter(d));
-			}
+			GameObject target = HitTest(pendingTarget);
+			List<GameObject> before = Chain(hovered), after = Chain(target);
+			foreach (GameObject g in before.Where(g => !after.Contains(g)))
+				Send<IPointerExitHandler>(g, (h, d) => h.OnPointerExit(d));
+			hovered = target;
+			foreach (GameObject g in after.Where(g => !before.Contains(g)).Reverse())
+				Send<IPointerEnterHandler>(g, (h, d) => h.OnPointerEnter(d));
 			if (pendingPress == true)
 			{
 				pressed = Reachable(hovered) ? HandlerOf<IPointerDownHandler>(hovered) ?? HandlerOf<IPointerClickHandler>(hovered) : null;
