@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         public readonly string data = Directory.CreateTempSubdirectory("game-test-").FullName;
 
-        public string Run(string script, string platform = "Windows", string scene = "Title", string network = null)
+        public string Run(string script, string platform = "Windows", string scene = "Title", string network = null, string lang = "en_US.UTF-8")
         {
             var start = new ProcessStartInfo("dotnet")
             {
@@ -29,7 +29,7 @@ namespace Game.Tests
                 start.ArgumentList.Add("--network");
                 start.ArgumentList.Add(network);
             }
-            start.Environment["LANG"] = "en_US.UTF-8";
+            start.Environment["LANG"] = lang;
             using (Process process = Process.Start(start))
             {
                 process.StandardInput.Write(script.Replace("\r", string.Empty).Trim() + "\n");
