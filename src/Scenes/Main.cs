@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Scenes.Kit;
 
@@ -109,6 +110,21 @@ namespace Scenes
             }
         }
 
+        /// <summary>
+        /// Dragging over the label changes the value by the drag's share of the screen width.
+        /// </summary>
+        static Text Dragged(Text label, Inspection inspection, string valueName)
+        {
+            EventTrigger trigger = label.gameObject.AddComponent<EventTrigger>();
+            EventTrigger.Entry drag = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
+            StandIn.Inspector.Wire(drag.callback, data => inspection.SetValue(valueName));
+            EventTrigger.Entry end = new EventTrigger.Entry { eventID = EventTriggerType.EndDrag };
+            StandIn.Inspector.Wire(end.callback, data => inspection.EndSettingValue());
+            trigger.triggers.Add(drag);
+            trigger.triggers.Add(end);
+            return label;
+        }
+
         static void BuildDebug(Transform canvas)
         {
             GameObject panel = UI("Debug", canvas, typeof(CanvasGroup));
@@ -120,8 +136,9 @@ namespace Scenes
             progress.textComponent = Label("_Text", progress.transform, string.Empty, 20);
             StandIn.Inspector.Wire(progress.onEndEdit, inspection.SetProgress);
             Set(inspection, "progress", progress);
-            Set(inspection, "liking", Label("_Liking", panel.transform, string.Empty, 20));
-            Set(inspection, "aggresivity", Label("_Aggressivity", panel.transform, string.Empty, 20));
+            Set(inspection, "liking", Dragged(Label("_Liking", panel.transform, string.Empty, 20), inspection, "liking"));
+            Set(inspection, "aggresivity", Dragged(Label("_Aggressivity", panel.transform, string.Empty, 20), inspection, "aggressivity"));
+            inspection.transform.Find("_Aggressivity").localPosition = new Vector3(192, 0, 0);
             InputField flagInput = UI("_FlagInput", panel.transform, typeof(Image), typeof(InputField)).GetComponent<InputField>();
             flagInput.textComponent = Label("_Text", flagInput.transform, string.Empty, 20);
             Set(inspection, "flagAdder_InputField", flagInput);

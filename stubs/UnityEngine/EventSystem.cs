@@ -33,6 +33,57 @@ namespace UnityEngine.EventSystems
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public enum EventTriggerType
+	{
+		PointerEnter = 0,
+		PointerExit = 1,
+		PointerDown = 2,
+		PointerUp = 3,
+		PointerClick = 4,
+		Drag = 5,
+		BeginDrag = 13,
+		EndDrag = 14
+	}
+
+	/// <summary>
+	/// Sends the pointer and drag events it receives to the callbacks of its entries.
+	/// </summary>
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
+		IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+	{
+		[System.Serializable]
+		public class TriggerEvent : Events.UnityEvent<BaseEventData>
+		{
+		}
+
+		[System.Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+
+		void Execute(EventTriggerType id, BaseEventData eventData)
+		{
+			foreach (Entry entry in triggers.Where(e => e.eventID == id).ToList())
+				entry.callback.Invoke(eventData);
+		}
+
+		public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
+		public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
+		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
+		public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
+		public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
+		public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
+	}
 
 	public class EventSystem : UIBehaviour
 	{
@@ -42,6 +93,8 @@ namespace UnityEngine.EventSystems
 		internal static GameObject pressed;
 		internal static GameObject pendingTarget;
 		internal static bool? pendingPress;
+		static bool dragging;
+		static Vector3 pressPosition;
 
 		public static EventSystem current
 		{
@@ -160,13 +213,29 @@ namespace UnityEngine.EventSystems
 			if (pendingPress == true)
 			{
 				pressed = Reachable(hovered) ? HandlerOf<IPointerDownHandler>(hovered) ?? HandlerOf<IPointerClickHandler>(hovered) : null;
+				pressPosition = Input.mousePosition;
 				Send<IPointerDownHandler>(pressed, (h, d) => h.OnPointerDown(d));
+			}
+			else if (pendingPress == null && pressed != null && Input.mousePosition != pressPosition)
+			{
+				// A pointer that moves while pressed drags what it pressed.
+				pressPosition = Input.mousePosition;
+				if (!dragging)
+					Send<IBeginDragHandler>(pressed, (h, d) => h.OnBeginDrag(d));
+				dragging = true;
+				Send<IDragHandler>(pressed, (h, d) => h.OnDrag(d));
 			}
 			else if (pendingPress == false)
 			{
 				GameObject wasPressed = pressed;
 				pressed = null;
 				Send<IPointerUpHandler>(wasPressed, (h, d) => h.OnPointerUp(d));
+				if (dragging)
+				{
+					dragging = false;
+					Send<IEndDragHandler>(wasPressed, (h, d) => h.OnEndDrag(d));
+					wasPressed = null;
+				}
 				GameObject click = Reachable(hovered) ? HandlerOf<IPointerClickHandler>(hovered) : null;
 				if (click != null && wasPressed != null && (click == wasPressed || Chain(hovered).Contains(wasPressed)))
 					Send<IPointerClickHandler>(click, (h, d) => h.OnPointerClick(d));

@@ -102,7 +102,7 @@ namespace UnityEngine
 
 		internal static bool Draw(string kind, string text)
 		{
-			drawn.Add(kind + " \"" + Plain(text) + "\"");
+			drawn.Add(kind + " \"" + text + "\"");
 			if (kind != "Button" || clickThisFrame == null || (clickThisFrame != text && clickThisFrame != Plain(text)))
 				return false;
 			clickThisFrame = null;

@@ -9,6 +9,11 @@ namespace UnityEngine
 	{
 		internal static Uri baseAddress = new Uri("http://127.0.0.1");
 
+		/// <summary>
+		/// An answer is seen 0.1 s of frames after the request, however fast it came.
+		/// </summary>
+		internal const float latency = 0.1f;
+
 		internal static string Redirect(string url)
 		{
 			Uri original;
@@ -20,6 +25,9 @@ namespace UnityEngine
 
 	public sealed class Ping
 	{
+		readonly float answerTime = Time.realtimeSinceStartup + NetworkRedirect.latency;
+		bool answered;
+
 		public Ping(string address)
 		{
 			try
@@ -29,20 +37,20 @@ namespace UnityEngine
 					System.Net.NetworkInformation.PingReply reply = ping.Send(NetworkRedirect.baseAddress.Host, 1000);
 					if (reply.Status == System.Net.NetworkInformation.IPStatus.Success)
 					{
-						isDone = true;
+						answered = true;
 						time = (int)reply.RoundtripTime;
 					}
 				}
 			}
 			catch (Exception)
 			{
-				isDone = false;
+				answered = false;
 			}
 			ip = address;
 		}
 
 		public string ip { get; private set; }
-		public bool isDone { get; private set; }
+		public bool isDone { get { return answered && Time.realtimeSinceStartup >= answerTime; } }
 		public int time { get; private set; } = -1;
 
 		public void DestroyPing()
@@ -51,10 +59,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The request completes inside the constructor, so every run sees the same frames.
+	/// The request completes inside the constructor and is seen as done a fixed time later, so
+	/// every run sees the same frames.
 	/// </summary>
 	public sealed class WWW : IDisposable
 	{
+		readonly float answerTime = Time.realtimeSinceStartup + NetworkRedirect.latency;
+
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
 		public WWW(string url)
@@ -76,7 +87,7 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
+		public bool isDone { get { return Time.realtimeSinceStartup >= answerTime; } }
 		public string error { get; private set; }
 		public string text { get; private set; } = string.Empty;
 

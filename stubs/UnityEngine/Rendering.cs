@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -179,10 +180,43 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// Each frame every enabled camera "renders": its enabled image effects get OnRenderImage, and
+	/// the materials they blit with are kept for the screen print.
+	/// </summary>
 	public static class Graphics
 	{
+		internal static readonly List<(Camera camera, Material material)> rendered = new List<(Camera, Material)>();
+		static Camera rendering;
+
+		internal static void Render()
+		{
+			rendered.Clear();
+			foreach (Camera camera in Camera.allCameras)
+			{
+				rendering = camera;
+				foreach (MonoBehaviour effect in camera.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled && b.started))
+				{
+					MethodInfo method = effect.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+					if (method == null)
+						continue;
+					try
+					{
+						method.Invoke(effect, new object[] { null, null });
+					}
+					catch (TargetInvocationException e)
+					{
+						Debug.LogException(e.InnerException ?? e);
+					}
+				}
+			}
+			rendering = null;
+		}
+
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{
+			if (rendering != null && mat != null)
+				rendered.Add((rendering, mat));
 		}
 	}
 

@@ -379,6 +379,7 @@ namespace UnityEngine
 			Coroutines.Step();
 			Animation.TickAll();
 			EachBehaviour(b => b.started, "LateUpdate");
+			Graphics.Render();
 			GUI.BeginFrame();
 			EachBehaviour(b => b.started, "OnGUI");
 			GUI.EndFrame();
