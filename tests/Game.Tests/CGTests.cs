@@ -1,8 +1,5 @@
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -149,15 +146,6 @@ wait 1");
             Assert.Contains("[Error] [CGManager] Empty CG identity", gallery);
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void Sharing_request_shows_once_the_share_site_answered()
         {
@@ -168,20 +156,8 @@ screen");
             Assert.Contains("[NetworkTester] Connection failure", without);
             Assert.DoesNotContain("_SharingRequest/_Text", without);
 
-            int port = FreePort();
-            using (var server = new HttpListener())
+            using (var site = new LocalSite())
             {
-                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                server.Start();
-                Task.Run(() =>
-                {
-                    while (server.IsListening)
-                    {
-                        HttpListenerContext context = server.GetContext();
-                        context.Response.StatusCode = 200;
-                        context.Response.Close();
-                    }
-                });
                 string output = new HostRun().Run(ToCG + @"
 click CGManager/_CGUI/_Controls/_Leave
 wait 4
@@ -189,7 +165,7 @@ screen
 click Canvas/MainUI/_SharingRequest/_Share
 click Canvas/MainUI/_SharingRequest/_Close
 wait 1
-screen", network: "http://127.0.0.1:" + port);
+screen", network: site.address);
                 string[] screens = output.Split("--- screen ---");
                 Assert.Contains("[NetworkTester] Connection success", output);
                 Assert.Contains("Text Canvas/MainUI/_SharingRequest/_Text: 解鎖了新的CG！分享給朋友吧？", screens[1]);

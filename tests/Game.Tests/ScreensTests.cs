@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -71,29 +68,15 @@ screen", "Android", "GiantXAnalyXBugly_Demo");
         [Fact]
         public void Network_test_screen_reaches_this_machine_only()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            using (var server = new HttpListener())
+            using (var site = new LocalSite())
             {
-                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                server.Start();
-                Task.Run(() =>
-                {
-                    while (server.IsListening)
-                    {
-                        HttpListenerContext context = server.GetContext();
-                        context.Response.Close();
-                    }
-                });
                 string output = new HostRun().Run(@"
 wait 0.5
 gui Connect to https://www.facebook.com
 wait 0.05
 screen
 wait 0.5
-screen", scene: "NetworkTesterDemo", network: "http://127.0.0.1:" + port);
+screen", scene: "NetworkTesterDemo", network: site.address);
                 string[] screens = output.Split("--- screen ---");
                 Assert.Contains("GUI Button \"Connecting......\"", screens[1]);
                 Assert.Contains("GUI Button \"<color=#11AA11FF>Connection Success：https://www.facebook.com</color>\"", screens[2]);
