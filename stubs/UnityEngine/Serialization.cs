@@ -132,12 +132,21 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// The fields JSON holds: the serialized ones, and of the engine's own types only those a
+		/// script could set.
+		/// </summary>
+		static List<MemberInfo> JsonFields(Type type)
+		{
+			return SerializedFields(type).Where(f => !IsEngineType(f.DeclaringType) || f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+				.Cast<MemberInfo>().ToList();
+		}
+
 		sealed class Resolver : DefaultContractResolver
 		{
 			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
 			{
-				return SerializedFields(objectType).Where(f => !IsEngineType(f.DeclaringType) || f.IsPublic || f.IsDefined(typeof(SerializeField), false))
-					.Cast<MemberInfo>().ToList();
+				return JsonFields(objectType);
 			}
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
@@ -199,18 +208,13 @@ namespace UnityEngine
 				return JsonConvert.SerializeObject(obj, formatting, settings);
 			var serializer = JsonSerializer.Create(settings);
 			var json = new JObject();
-			foreach (MemberInfo m in ((Resolver)settings.ContractResolver).GetResolvedMembers(obj.GetType()))
+			foreach (MemberInfo m in JsonFields(obj.GetType()))
 			{
 				var f = (FieldInfo)m;
 				object value = f.GetValue(obj);
 				json[f.Name] = value == null ? JValue.CreateNull() : JToken.FromObject(value, serializer);
 			}
 			return json.ToString(formatting);
-		}
-
-		static List<MemberInfo> GetResolvedMembers(this Resolver resolver, Type t)
-		{
-			return SerializedFields(t).Where(f => !IsEngineType(f.DeclaringType) || f.IsPublic || f.IsDefined(typeof(SerializeField), false)).Cast<MemberInfo>().ToList();
 		}
 	}
 
