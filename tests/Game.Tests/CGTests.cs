@@ -97,6 +97,34 @@ screen");
         }
 
         [Fact]
+        public void After_a_story_the_title_opens_its_gallery_scrolling_with_input_blocked()
+        {
+            var host = new HostRun();
+            File.WriteAllText(Path.Combine(host.data, "ChineseTraditional"), Scripts.Save("Matt_MainStory", 17) + "\n");
+            string output = host.Run(@"
+wait 1
+click Canvas/_Menu/_Load
+click " + Scripts.Slots + @"_Slot1
+wait 4
+tap
+wait 1
+tap
+wait 2
+screen
+click Canvas/_Gallery/_Close
+wait 1.5
+screen");
+            string[] screens = output.Split("--- screen ---");
+            Assert.Contains("Text " + Gallery + "_Name: Matt", screens[1]);
+            Assert.Contains("Image " + Gallery + "_RaycastMask: (none) RGBA(0, 0, 0, 0)", screens[1]);
+            Assert.Contains("Audio AudioManager: UI/DialogTyping (one-shot)", screens[1]);
+            Assert.Contains("[Host] Canvas/_Gallery/_Close cannot be reached by the pointer", output);
+            Assert.Contains("Text " + Gallery + "_Name: Matt", screens[2]);
+            Assert.DoesNotContain("_RaycastMask", screens[2]);
+            Assert.Contains("Audio AudioManager: UI/Hint (one-shot)", screens[2]);
+        }
+
+        [Fact]
         public void Gallery_arrows_are_disabled_at_both_ends()
         {
             string output = new HostRun().Run(@"
