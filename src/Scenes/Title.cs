@@ -30,7 +30,6 @@ namespace Scenes
             GalleryManager galleryManager = BuildGallery(gallery, titleUI, titleCam);
             Set(titleManager, "galleryManager", galleryManager);
 
-            Label("_Title", menu.transform, "Tender Land", 60);
             Button("_NewGame", menu.transform, "新遊戲", newGame.CreateNewGame, () => titleUI.Page("Empty"));
             Button("_Load", menu.transform, "讀取進度", sl.OpenLoadInterface);
             Button("_Gallery", menu.transform, "展廳", galleryManager.OpenGallery);
@@ -46,7 +45,7 @@ namespace Scenes
             MoreInfomationInterface more = moreInformation.AddComponent<MoreInfomationInterface>();
             GameObject mask = UI("_Mask", moreInformation.transform, typeof(VerticalFadeMask));
             ((RectTransform)mask.transform).sizeDelta = new Vector2(800, 600);
-            Label("_Text", mask.transform, "《Tender Land》試玩版\n製作：Tender Land 團隊");
+            Label("_Text", mask.transform, "試玩版\n感謝你的遊玩");
             Set(more, "verticalFadeMask", mask.GetComponent<VerticalFadeMask>());
             Set(more, "isVerticalFadeMaskRefreshEnabled", true);
             Button("_Close", moreInformation.transform, "關閉", () => titleUI.Page("Menu"));

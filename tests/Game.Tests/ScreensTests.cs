@@ -169,7 +169,7 @@ screen", scene: "Test_ChrController");
         public void More_information_window_applies_its_fade_mask()
         {
             string output = new HostRun().Run("wait 1\nclick Canvas/_Menu/_MoreInformation\nwait 0.1\nscreen");
-            Assert.Contains("Text Canvas/_MoreInformation/_Mask/_Text: 《Tender Land》試玩版 | 製作：Tender Land 團隊 _FadeBottom=-300 _FadeTop=300", output);
+            Assert.Contains("Text Canvas/_MoreInformation/_Mask/_Text: 試玩版 | 感謝你的遊玩 _FadeBottom=-300 _FadeTop=300", output);
         }
     }
 }

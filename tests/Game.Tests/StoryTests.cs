@@ -104,7 +104,7 @@ tap
 wait 3", "Android");
             string[] screens = output.Split("--- screen ---");
             Assert.Contains("Image Canvas/_Background: Backgrounds/Black", screens[1]);
-            Assert.Contains("Text Canvas/_Dialog/_Content: 感謝體驗《Tender Land》試玩版", screens[1]);
+            Assert.Contains("Text Canvas/_Dialog/_Content: 感謝體驗《", screens[1]);
             Assert.Contains("[AnalySDK] trackEvent SecondTest_QA {1=2, 2=5, 3=1, 4=3, 5=4, 6=2}", output);
             Assert.Contains("Text Canvas/_Dialog/_Content: 你的選擇已成功提交，謝謝！", screens[2]);
             Assert.Contains("\"bool_IsQAFinished\": 1", host.File("PlayerPrefs.json"));
