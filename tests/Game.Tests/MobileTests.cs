@@ -7,13 +7,6 @@ namespace Game.Tests
     {
         const string Slots = "Canvas/NewGame/_CharacterSelection/_CharacterSelectionButtons/";
 
-        const string ToSelection = @"
-wait 1
-click Canvas/_Menu/_NewGame
-type Canvas/NewGame/_NameInput/_Window/_NameInputField Alex
-click Canvas/NewGame/_NameInput/_Window/_NameConfirmButton
-";
-
         [Fact]
         public void Start_up_sends_the_first_and_later_start_events_logs_in_and_restores()
         {
@@ -38,7 +31,7 @@ click Canvas/NewGame/_NameInput/_Window/_NameConfirmButton
         public void An_unpaid_story_purchase_shows_the_overlay_fails_and_can_be_ended_with_escape()
         {
             var host = new HostRun();
-            string output = host.Run(ToSelection + $@"
+            string output = host.Run(Scripts.ToSelection + $@"
 click {Slots}_2
 screen
 tap
@@ -60,7 +53,7 @@ screen", "Android");
             Assert.Equal(2, output.Split("[IAPBridge] Story IAP: Jack_MainStory").Length - 1);
             Assert.DoesNotContain("StoryUnlocked_Jack", host.File("PlayerPrefs.json"));
 
-            string chinese = new HostRun().Run(ToSelection + $@"
+            string chinese = new HostRun().Run(Scripts.ToSelection + $@"
 click {Slots}_2
 screen", "Android", lang: "zh_TW.UTF-8");
             Assert.Contains("GUI Box \"   支付中   \"", chinese);
@@ -93,7 +86,7 @@ screen", "Android", "SolvoRioManagerDemo");
         [Fact]
         public void Analytics_reach_the_SDK_on_mobile_and_are_dropped_on_desktop()
         {
-            string script = ToSelection + $@"
+            string script = Scripts.ToSelection + $@"
 click {Slots}_1
 click Canvas/NewGame/_NewGameConfirm/_Yes
 wait 3";

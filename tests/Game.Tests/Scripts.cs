@@ -8,13 +8,19 @@ namespace Game.Tests
         public const string Slots = "Canvas/SaveLoad/_Window/_Main/_Window/_Buttons/";
 
         /// <summary>
-        /// From the title to the first row of Matt's story as "Alex".
+        /// From the title to character selection as "Alex".
         /// </summary>
-        public const string NewGame = @"
+        public const string ToSelection = @"
 wait 1
 click Canvas/_Menu/_NewGame
 type Canvas/NewGame/_NameInput/_Window/_NameInputField Alex
 click Canvas/NewGame/_NameInput/_Window/_NameConfirmButton
+";
+
+        /// <summary>
+        /// From the title to the first row of Matt's story as "Alex".
+        /// </summary>
+        public const string NewGame = ToSelection + @"
 click Canvas/NewGame/_CharacterSelection/_CharacterSelectionButtons/_1
 click Canvas/NewGame/_NewGameConfirm/_Yes
 wait 6

@@ -10,13 +10,6 @@ namespace Game.Tests
         const string Slots = "Canvas/NewGame/_CharacterSelection/_CharacterSelectionButtons/";
         const string BottomUI = "Canvas/NewGame/_CharacterSelection/_BottomUI/";
 
-        static readonly string ToSelection = $@"
-wait 1
-click Canvas/_Menu/_NewGame
-type {NameField} Alex
-click {NameConfirm}
-";
-
         static int Count(string text, string part)
         {
             return Regex.Matches(text, Regex.Escape(part)).Count;
@@ -45,7 +38,7 @@ screen");
         [Fact]
         public void New_game_builds_the_save_and_starts_the_story_with_the_name()
         {
-            string output = new HostRun().Run(ToSelection + $@"
+            string output = new HostRun().Run(Scripts.ToSelection + $@"
 click {Slots}_1
 click Canvas/NewGame/_NewGameConfirm/_Yes
 wait 6
@@ -96,7 +89,7 @@ screen");
         [Fact]
         public void Selection_pages_four_at_a_time_and_locked_slots_offer_a_purchase()
         {
-            string output = new HostRun().Run(ToSelection + $@"
+            string output = new HostRun().Run(Scripts.ToSelection + $@"
 screen
 click {Slots}_2
 wait 1
@@ -119,7 +112,7 @@ screen");
         [Fact]
         public void Refusing_returns_to_selection_with_the_name_kept()
         {
-            string output = new HostRun().Run(ToSelection + $@"
+            string output = new HostRun().Run(Scripts.ToSelection + $@"
 click {Slots}_1
 click Canvas/NewGame/_NewGameConfirm/_No
 screen
@@ -147,7 +140,7 @@ screen");
             Assert.DoesNotContain("Audio", off);
             Assert.Contains("\"bool_IsBGMEnabled\": 0", host.File("PlayerPrefs.json"));
 
-            string second = host.Run(ToSelection + $@"
+            string second = host.Run(Scripts.ToSelection + $@"
 screen
 click {Slots}_1
 click Canvas/NewGame/_NewGameConfirm/_Yes
