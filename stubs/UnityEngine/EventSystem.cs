@@ -123,17 +123,7 @@ namespace UnityEngine.EventSystems
 		{
 			if (go == null || !go.activeInHierarchy || current == null || !current.isActiveAndEnabled)
 				return false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
-				{
-					if (group.enabled && !group.blocksRaycasts)
-						return false;
-					if (group.enabled && group.ignoreParentGroups)
-						return true;
-				}
-			}
-			return true;
+			return CanvasGroup.AllowAll(go.transform, group => group.blocksRaycasts);
 		}
 
 		/// <summary>

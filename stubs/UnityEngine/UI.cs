@@ -19,6 +19,24 @@ namespace UnityEngine
 			get { return m_Alpha; }
 			set { m_Alpha = Mathf.Clamp01(value); }
 		}
+
+		/// <summary>
+		/// Whether every enabled group over t allows it, up to one that ignores its parents.
+		/// </summary>
+		internal static bool AllowAll(Transform t, Func<CanvasGroup, bool> allows)
+		{
+			for (; t != null; t = t.parent)
+			{
+				foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
+				{
+					if (group.enabled && !allows(group))
+						return false;
+					if (group.enabled && group.ignoreParentGroups)
+						return true;
+				}
+			}
+			return true;
+		}
 	}
 }
 
@@ -143,19 +161,7 @@ namespace UnityEngine.UI
 
 		public virtual bool IsInteractable()
 		{
-			if (!m_Interactable)
-				return false;
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
-				{
-					if (group.enabled && !group.interactable)
-						return false;
-					if (group.enabled && group.ignoreParentGroups)
-						return true;
-				}
-			}
-			return true;
+			return m_Interactable && CanvasGroup.AllowAll(transform, group => group.interactable);
 		}
 
 		public virtual void OnPointerEnter(PointerEventData eventData) { }
