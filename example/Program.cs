@@ -6,6 +6,8 @@ using UnityEngine;
 
 static class Program
 {
+    const string Usage = "usage: [--platform Windows|Android|iOS] [--scene NAME] [--data DIR] [--network URL]";
+
     static int Main(string[] args)
     {
         string platform = "Windows", scene = "Title", data = "data", network = null;
@@ -18,13 +20,22 @@ static class Program
                 case "--data": data = args[i + 1]; break;
                 case "--network": network = args[i + 1]; break;
                 default:
-                    Console.Error.WriteLine("usage: [--platform Windows|Android|iOS] [--scene NAME] [--data DIR] [--network URL]");
+                    Console.Error.WriteLine(Usage);
                     return 2;
             }
         }
 
-        Player.Configure(platform, data, network);
-        Player.Start(typeof(Scenes.BuildList).Assembly, Scenes.BuildList.scenes, Scenes.BuildList.prefabs, scene);
+        try
+        {
+            Player.Configure(platform, data, network);
+            Player.Start(typeof(Scenes.BuildList).Assembly, Scenes.BuildList.scenes, Scenes.BuildList.prefabs, scene);
+        }
+        catch (Exception e) when (e is ArgumentException || e is UriFormatException)
+        {
+            Console.Error.WriteLine(e.Message);
+            Console.Error.WriteLine(Usage);
+            return 2;
+        }
 
         string line;
         while (!Player.hasQuit && (line = Console.ReadLine()) != null)

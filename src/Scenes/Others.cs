@@ -80,6 +80,7 @@ namespace Scenes
             GameObject player = Obj("Player", null);
             ChrController chr = player.AddComponent<ChrController>();
             Set(chr, "target", "Player");
+            Set(chr, "defaultEyeDir", 1);
             Set(chr, "faceVFX", Obj("_FaceVFX", player.transform).transform);
             Set(chr, "clipOnChrSpeak", Resources.Load<AnimationClip>("Animations/ChrSpeak"));
             Test_ChrController test = Obj("Test", null, typeof(Test_ChrController)).GetComponent<Test_ChrController>();

@@ -237,7 +237,7 @@ namespace SolvoRioManagerTask
                     case TextType.Success: 
                         return "支付成功!";
                     case TextType.Fail:    
-                        return "支付失败!";
+                        return "支付失敗!";
                     case TextType.DontClose: 
                         return "請不要關閉遊戲";
                 }
@@ -251,7 +251,7 @@ namespace SolvoRioManagerTask
                     case TextType.Success: 
                         return "支付成功!";
                     case TextType.Fail:    
-                        return "支付失敗!";
+                        return "支付失败!";
                     case TextType.DontClose: 
                         return "请不要关闭游戏";
                 }

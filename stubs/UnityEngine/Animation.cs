@@ -168,6 +168,14 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>
+		/// The clips that are playing, for the host's screen.
+		/// </summary>
+		internal string Describe()
+		{
+			return string.Join(", ", states.Where(s => s.playing).Select(s => s.name));
+		}
+
 		internal static void TickAll()
 		{
 			animations.RemoveAll(a => a.destroyed);
@@ -197,18 +205,12 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		[NonSerialized] internal readonly List<string> triggers = new List<string>();
-		[NonSerialized] readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		[NonSerialized] string lastTrigger;
+		[NonSerialized] readonly SortedDictionary<string, int> integers = new SortedDictionary<string, int>();
 
 		public void SetTrigger(string name)
 		{
-			if (!triggers.Contains(name))
-				triggers.Add(name);
-		}
-
-		public void ResetTrigger(string name)
-		{
-			triggers.Remove(name);
+			lastTrigger = name;
 		}
 
 		public void SetInteger(string name, int value)
@@ -216,10 +218,13 @@ namespace UnityEngine
 			integers[name] = value;
 		}
 
-		public int GetInteger(string name)
+		/// <summary>
+		/// The parameters that were set and the last trigger, for the host's screen.
+		/// </summary>
+		internal string Describe()
 		{
-			int value;
-			return integers.TryGetValue(name, out value) ? value : 0;
+			string parameters = string.Concat(integers.Select(p => " " + p.Key + "=" + p.Value));
+			return lastTrigger == null ? parameters : parameters + " trigger " + lastTrigger;
 		}
 	}
 }

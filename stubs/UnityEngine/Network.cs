@@ -1,5 +1,6 @@
 // Engine stand-in: Ping and WWW reach this machine only. The base address setting (default
 // http://127.0.0.1) replaces the scheme, host and port of every URL; its host is what Ping asks.
+// Redirects are not followed: the game sees the answer that address gave.
 using System;
 using System.Net.Http;
 
@@ -66,7 +67,7 @@ namespace UnityEngine
 	{
 		readonly float answerTime = Time.realtimeSinceStartup + NetworkRedirect.latency;
 
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(5) };
 
 		public WWW(string url)
 		{

@@ -180,7 +180,7 @@ wait 1");
             string without = new HostRun().Run(ToCG + @"
 click CGManager/_CGUI/_Controls/_Leave
 wait 4
-screen");
+screen", network: LocalSite.FreeAddress());
             Assert.Contains("[NetworkTester] Connection failure", without);
             Assert.DoesNotContain("_SharingRequest/_Text", without);
 

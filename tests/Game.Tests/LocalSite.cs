@@ -6,7 +6,8 @@ using System.Threading.Tasks;
 namespace Game.Tests
 {
     /// <summary>
-    /// A web site on this machine that answers every request with 200, for the host's --network.
+    /// A web site on this machine that answers every request with 200, or with a redirect to
+    /// the location given, for the host's --network.
     /// </summary>
     public sealed class LocalSite : IDisposable
     {
@@ -14,19 +15,33 @@ namespace Game.Tests
 
         public readonly string address;
 
-        public LocalSite()
+        public LocalSite(string location = null)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            address = FreeAddress();
             server.Prefixes.Add(address + "/");
             server.Start();
             Task.Run(() =>
             {
                 while (server.IsListening)
-                    server.GetContext().Response.Close();
+                {
+                    HttpListenerResponse response = server.GetContext().Response;
+                    if (location != null)
+                        response.Redirect(location);
+                    response.Close();
+                }
             });
+        }
+
+        /// <summary>
+        /// The address of a port on this machine that nothing listens on.
+        /// </summary>
+        public static string FreeAddress()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string free = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return free;
         }
 
         public void Dispose()

@@ -55,9 +55,14 @@ screen", "Android");
 
             string chinese = new HostRun().Run(Scripts.ToSelection + $@"
 click {Slots}_2
+screen
+tap
+wait 1
 screen", "Android", lang: "zh_TW.UTF-8");
-            Assert.Contains("GUI Box \"   支付中   \"", chinese);
-            Assert.Contains("GUI Box \"請不要關閉遊戲\"", chinese);
+            screens = chinese.Split("--- screen ---");
+            Assert.Contains("GUI Box \"   支付中   \"", screens[1]);
+            Assert.Contains("GUI Box \"請不要關閉遊戲\"", screens[1]);
+            Assert.Contains("GUI Box \"支付失敗!\"", screens[2]);
         }
 
         [Fact]
@@ -108,7 +113,8 @@ wait 3";
 wait 1
 gui IOException
 wait 0.1", "Android", "GiantXAnalyXBugly_Demo");
-            Assert.True(output.IndexOf("[Bugly] EnableExceptionHandler", StringComparison.Ordinal) < output.IndexOf("[SolvoRioManager] Init SolvoRio", StringComparison.Ordinal));
+            int bugly = output.IndexOf("[Bugly] EnableExceptionHandler", StringComparison.Ordinal);
+            Assert.InRange(bugly, 0, output.IndexOf("[SolvoRioManager] Init SolvoRio", StringComparison.Ordinal));
             Assert.Contains("[Exception] FileNotFoundException: Could not find file", output);
             Assert.Contains("[Bugly] Report exception: FileNotFoundException: Could not find file", output);
         }

@@ -81,8 +81,13 @@ screen", scene: "NetworkTesterDemo", network: site.address);
                 Assert.Contains("GUI Button \"Connecting......\"", screens[1]);
                 Assert.Contains("GUI Button \"<color=#11AA11FF>Connection Success：https://www.facebook.com</color>\"", screens[2]);
             }
-            string refused = new HostRun().Run("wait 0.5\ngui Connect to https://www.baidu.com\nwait 6\nscreen", scene: "NetworkTesterDemo", network: "http://127.0.0.1:1");
-            Assert.Contains("GUI Button \"<color=#AA1111FF>Connection Failure：https://www.baidu.com</color>\"", refused);
+            string failure = "GUI Button \"<color=#AA1111FF>Connection Failure：https://www.baidu.com</color>\"";
+            string script = "wait 0.5\ngui Connect to https://www.baidu.com\nwait 6\nscreen";
+            Assert.Contains(failure, new HostRun().Run(script, scene: "NetworkTesterDemo", network: LocalSite.FreeAddress()));
+
+            using (var elsewhere = new LocalSite())
+            using (var redirecting = new LocalSite(elsewhere.address + "/elsewhere"))
+                Assert.Contains(failure, new HostRun().Run(script, scene: "NetworkTesterDemo", network: redirecting.address));
         }
 
         [Fact]
@@ -157,12 +162,15 @@ wait 0.5
 screen
 key F4
 key A
+key Mouse1
 wait 0.1
 screen", scene: "Test_ChrController");
             string[] screens = output.Split("--- screen ---");
             Assert.Contains("Model Player/ChrDefiner(Clone)/_ScalingHandle/_Body: Meshes/Body_BeachShirt", screens[1]);
+            Assert.Contains("Animator Player/ChrDefiner(Clone)/_ScalingHandle/_Head: EyeDir=1", screens[1]);
             Assert.Contains("[Error] [ChrConntroller] Cant find character data: Kyle", output);
             Assert.Contains("Text FaceAnimation: Happy_Excited", screens[2]);
+            Assert.Contains("Animator Player/ChrDefiner(Clone)/_ScalingHandle/_Head: EyeDir=-1 trigger Face_Happy_Excited", screens[2]);
         }
 
         [Fact]

@@ -36,6 +36,15 @@ screen");
         }
 
         [Fact]
+        public void Host_refuses_a_scene_that_is_not_in_the_build_list()
+        {
+            string output = new HostRun().Run("screen", scene: "Nope");
+            Assert.Contains("No scene named Nope in the build list", output);
+            Assert.Contains("usage:", output);
+            Assert.DoesNotContain("--- screen ---", output);
+        }
+
+        [Fact]
         public void New_game_builds_the_save_and_starts_the_story_with_the_name()
         {
             string output = new HostRun().Run(Scripts.ToSelection + $@"
