@@ -18,10 +18,7 @@ namespace Extend
         {
             Shaker shaker = target.GetComponent<Shaker>();
             if (shaker == null)
-            {
                 shaker = target.gameObject.AddComponent<Shaker>();
-                shaker.origin = target.localPosition;
-            }
             // A shake during a shake restarts it around the first one's rest position.
             if (shaker.CoroutineHandle_Shake != null)
                 shaker.StopCoroutine(shaker.CoroutineHandle_Shake);

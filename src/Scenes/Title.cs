@@ -21,7 +21,6 @@ namespace Scenes
             GameObject menu = Element("_Menu", canvas);
             GameObject gallery = Element("_Gallery", canvas);
             GameObject moreInformation = Element("_MoreInformation", canvas);
-            GameObject empty = UI("_Empty", canvas);
             canvas.gameObject.AddComponent<CanvasGroup>();
             AnimatedCanvas titleUI = Pages(canvas.gameObject, "Menu", menu, "Gallery", gallery, "MoreInformation", moreInformation, "Empty");
 

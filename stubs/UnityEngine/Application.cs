@@ -45,10 +45,6 @@ namespace UnityEngine
 
 	public class LocationService
 	{
-		public bool isEnabledByUser
-		{
-			get { return false; }
-		}
 	}
 
 	public static class Time
@@ -88,11 +84,6 @@ namespace UnityEngine
 		public static bool isMobilePlatform
 		{
 			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
 		}
 
 		public static string persistentDataPath
@@ -229,16 +220,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
-		}
-
-		public static void Save()
-		{
 		}
 	}
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public float spatialBlend;
 		public float dopplerLevel = 1;
 		public float minDistance = 1;
-		public bool playOnAwake = true;
 		[System.NonSerialized] bool playing;
 		[System.NonSerialized] float position;
 		[System.NonSerialized] internal readonly List<(AudioClip clip, float scale, float left)> oneShots = new List<(AudioClip, float, float)>();

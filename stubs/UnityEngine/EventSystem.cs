@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
 
 		public InputButton button { get; set; }
 		public Vector2 position { get; set; }
-		public GameObject pointerPress { get; set; }
 	}
 
 	public interface IEventSystemHandler { }

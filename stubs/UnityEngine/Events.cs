@@ -20,11 +20,6 @@ namespace UnityEngine.Events
 			m_Calls.Clear();
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return m_PersistentCalls.Count;
-		}
-
 		internal void AddPersistent(Delegate call)
 		{
 			m_PersistentCalls.Add(call);

@@ -59,7 +59,6 @@ namespace UnityEngine
 	{
 		public GUIStyle box = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle label = new GUIStyle();
 	}
 
 	public sealed class GUILayoutOption
@@ -111,8 +110,6 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return Draw("Button", text); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Draw("Button", text); }
-		public static void Label(Rect position, string text) { Draw("Label", text); }
-		public static void Label(Rect position, string text, GUIStyle style) { Draw("Label", text); }
 		public static void Box(Rect position, string text) { Draw("Box", text); }
 		public static void Box(Rect position, string text, GUIStyle style) { Draw("Box", text); }
 
@@ -130,7 +127,6 @@ namespace UnityEngine
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Draw("Button", text); }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw("Label", text); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Draw("Label", text); }
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.Draw("Box", text); }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void FlexibleSpace() { }

@@ -66,7 +66,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
@@ -81,7 +80,5 @@ namespace UnityEngine
 			TouchPhase phase = down.Contains(KeyCode.Mouse0) ? TouchPhase.Began : (touchEnded ? TouchPhase.Ended : TouchPhase.Stationary);
 			return new Touch { fingerId = 0, position = mousePosition, phase = phase };
 		}
-
-		public static LocationService location { get; } = new LocationService();
 	}
 }

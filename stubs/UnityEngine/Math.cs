@@ -53,7 +53,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -79,19 +78,6 @@ namespace UnityEngine
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
 		public Quaternion inverse { get { return new Quaternion(-x, -y, -z, w); } }
-
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			float d = (float)Math.PI / 360f;
-			float cx = (float)Math.Cos(x * d), sx = (float)Math.Sin(x * d);
-			float cy = (float)Math.Cos(y * d), sy = (float)Math.Sin(y * d);
-			float cz = (float)Math.Cos(z * d), sz = (float)Math.Sin(z * d);
-			return new Quaternion(
-				sx * cy * cz + cx * sy * sz,
-				cx * sy * cz - sx * cy * sz,
-				cx * cy * sz - sx * sy * cz,
-				cx * cy * cz + sx * sy * sz);
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -128,11 +114,8 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
@@ -185,9 +168,7 @@ namespace UnityEngine
 			set { x = value.x; y = value.y; }
 		}
 
-		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
 
 		public Vector2 size
@@ -244,11 +225,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
 		public float Evaluate(float time)
 		{
 			if (m_Keys.Length == 0)
@@ -280,8 +256,6 @@ namespace UnityEngine
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 	}
 

@@ -21,11 +21,6 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceID;
-		}
-
 		static bool IsNull(Object o)
 		{
 			return ReferenceEquals(o, null) || o.destroyed;
@@ -106,11 +101,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Runtime.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return FindObjectsOfType<T>().FirstOrDefault();
 		}
 	}
 
@@ -443,7 +433,6 @@ namespace UnityEngine
 		public Vector2 offsetMin;
 		public Vector2 offsetMax;
 		public Vector2 sizeDelta;
-		public Vector2 anchoredPosition;
 
 		public Rect rect
 		{

@@ -38,11 +38,6 @@ namespace UnityEngine
 			pixels[y * w + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * w + x];
-		}
-
 		public void Apply()
 		{
 		}
@@ -77,8 +72,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { properties[name] = value; }
 		public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) && v is float f ? f : 0; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
-		public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
-		public void SetColor(string name, Color value) { properties[name] = value; }
 
 		/// <summary>
 		/// The textures and the non-zero numbers set on the material, for the screen print.
@@ -117,7 +110,6 @@ namespace UnityEngine
 	public sealed class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1;
 	}
 
 	public static class RenderSettings
@@ -147,7 +139,6 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
 		public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }
-		public float GetBlendShapeWeight(int index) { float w; return weights.TryGetValue(index, out w) ? w : 0; }
 	}
 
 	public sealed class MeshFilter : Component

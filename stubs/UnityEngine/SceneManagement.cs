@@ -51,16 +51,6 @@ namespace UnityEngine.SceneManagement
 			get { return data == null ? 0 : data.handle; }
 		}
 
-		public bool IsValid()
-		{
-			return data != null;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			return data == null ? new GameObject[0] : data.roots.ToArray();
-		}
-
 		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
 		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
 		public override bool Equals(object other) { return other is Scene && (Scene)other == this; }
@@ -76,11 +66,6 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCountInBuildSettings
 		{
 			get { return buildList.Count; }
-		}
-
-		public static int sceneCount
-		{
-			get { return Runtime.loadedScenes.Count; }
 		}
 
 		public static Scene GetActiveScene()

@@ -12,7 +12,6 @@ namespace UnityEngine
 		[SerializeField] float m_Alpha = 1;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 
 		public float alpha
 		{
@@ -21,7 +20,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Whether every enabled group over t allows it, up to one that ignores its parents.
+		/// Whether every enabled group over t allows it.
 		/// </summary>
 		internal static bool AllowAll(Transform t, Func<CanvasGroup, bool> allows)
 		{
@@ -31,8 +30,6 @@ namespace UnityEngine
 				{
 					if (group.enabled && !allows(group))
 						return false;
-					if (group.enabled && group.ignoreParentGroups)
-						return true;
 				}
 			}
 			return true;
@@ -145,12 +142,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Interactable; }
 			set { m_Interactable = value; }
-		}
-
-		public Graphic targetGraphic
-		{
-			get { return m_TargetGraphic; }
-			set { m_TargetGraphic = value; }
 		}
 
 		public Image image

@@ -147,7 +147,7 @@ screen");
         }
 
         [Fact]
-        public void CG_calls_are_refused_while_one_runs_for_an_empty_identity_and_without_a_scene()
+        public void CG_test_screen_plays_a_CG_with_its_volume_callbacks_and_CG_calls_are_refused_while_one_runs_for_an_empty_identity_and_without_a_scene()
         {
             var host = new HostRun();
             Prefs(host, "{\"bool_CGUnlocked_\": 1}");
@@ -155,15 +155,22 @@ screen");
 wait 1
 key Alpha1
 key Alpha2
-wait 5
+wait 4
 screen
 click CGManager/_CGUI/_Controls/_Leave
 wait 4
+screen
 key Alpha3
 wait 1", scene: "Test_CGManager");
+            string[] screens = test.Split("--- screen ---");
+            Assert.Contains("[Log] Enter", test);
             Assert.Contains("[Error] [CGManager] Cant call CG while some CG is ongoing", test);
-            Assert.Contains("Image CG Canvas/_Shot: CGs/Matt_Perfect", test);
+            Assert.Contains("Image CG Canvas/_Shot: CGs/Matt_Perfect", screens[1]);
+            Assert.Contains("Audio AudioManager: BGM_1 (loop) volume 0.00", screens[1]);
+            Assert.Contains("GUI Box \"FPS: 60\"", screens[1]);
             Assert.DoesNotContain("Jack_Perfect", test);
+            Assert.Contains("[Log] Return", test);
+            Assert.Contains("Audio AudioManager: BGM_1 (loop) volume 1.00", screens[2]);
             Assert.Contains("[Error] [CGManager] No scene found: Template", test);
 
             string gallery = host.Run(@"

@@ -133,26 +133,6 @@ screen", scene: "Test_BGSceneManager");
         }
 
         [Fact]
-        public void CG_test_screen_plays_a_CG_with_its_volume_callbacks()
-        {
-            string output = new HostRun().Run(@"
-wait 0.5
-key Alpha2
-wait 4
-screen
-click CGManager/_CGUI/_Controls/_Leave
-wait 4
-screen", scene: "Test_CGManager");
-            string[] screens = output.Split("--- screen ---");
-            Assert.Contains("[Log] Enter", output);
-            Assert.Contains("Image CG Canvas/_Shot: CGs/Jack_Perfect", screens[1]);
-            Assert.Contains("Audio AudioManager: BGM_1 (loop) volume 0.00", screens[1]);
-            Assert.Contains("GUI Box \"FPS: 60\"", screens[1]);
-            Assert.Contains("[Log] Return", output);
-            Assert.Contains("Audio AudioManager: BGM_1 (loop) volume 1.00", screens[2]);
-        }
-
-        [Fact]
         public void Character_test_screen_sets_characters_outfits_and_faces()
         {
             string output = new HostRun().Run(@"

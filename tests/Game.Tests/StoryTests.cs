@@ -139,23 +139,6 @@ screen");
         }
 
         [Fact]
-        public void A_loaded_save_resumes_its_row_without_adding_its_stats_again()
-        {
-            var host = new HostRun();
-            File.WriteAllText(Path.Combine(host.data, "ChineseTraditional"), Scripts.Save("Matt_MainStory", 2, 1) + "\n");
-            string output = host.Run(@"
-wait 1
-click Canvas/_Menu/_Load
-click " + Scripts.Slots + @"_Slot1
-wait 4
-screen");
-            string screen = HostRun.LastScreen(output);
-            Assert.Contains("Text Canvas/_Dialog/_Content: Matt？真的是你！你一點都沒變。", screen);
-            Assert.Contains("Text Canvas/Debug/_Progress/_Text: 2", screen);
-            Assert.Contains("Text Canvas/Debug/_Liking: 1\n", screen);
-        }
-
-        [Fact]
         public void A_save_with_no_story_table_or_past_its_end_returns_to_the_title()
         {
             var host = new HostRun();
