@@ -124,10 +124,10 @@ public class AudioManager : MonoBehaviour
                 item._Update();
             }
         }
-        TryPause();
-        // Listener volume is forced to 1 every frame while focused and 0 otherwise, overriding the
-        // value Pause sets for that frame.
+        // Listener volume is 1 while focused and 0 otherwise; it is set before TryPause so the
+        // value Pause sets holds for that frame.
         AudioListener.volume = Application.isFocused ? 1 : 0;
+        TryPause();
     }
 
     void TryPause()
@@ -207,7 +207,12 @@ public class AudioManager : MonoBehaviour
         {
             return;
         }
-        // UI sounds always play on the None target, which InitDic guarantees exists.
+        // UI sounds always play on the None target, which InitDic guarantees exists, also when
+        // asked for before Start.
+        if (audioTargetsDic == null)
+        {
+            InitDic();
+        }
         audioTargetsDic[AudioTargetName.None].PlayUISFX(clip, cover, volume);
     }
 
@@ -290,10 +295,9 @@ public class AudioManager : MonoBehaviour
         {
             return;
         }
-        theAudioTarget.Play(clip, loop, cover, volume, pitch);
-        // Controllers replace the previous set only when given; the params array is empty rather
-        // than null for a plain call.
-        if (controllers != null)
+        // Controllers replace the previous set only when the clip is played; the params array is
+        // empty rather than null for a plain call.
+        if (theAudioTarget.Play(clip, loop, cover, volume, pitch) && controllers != null)
         {
             theAudioTarget.SetControllers(controllers);
         }

@@ -133,14 +133,14 @@ public class AudioTarget : MonoBehaviour
     /// <summary>
     /// 根据指定片段播放
     /// </summary>
-    public void Play(AudioClip clip, bool loop, bool cover, float volume, float pitch)
+    public bool Play(AudioClip clip, bool loop, bool cover, float volume, float pitch)
     {
         Init(ref AS_MainThread);
         // With cover false, a clip already playing is kept and the new request is dropped.
         if (!cover && AS_MainThread.isPlaying)
         {
             AudioManager.instance.Log("AudioManager: Cant play the clip, because there is a playing main thread clip  _____ " + clip.name);
-            return;
+            return false;
         }
         AS_MainThread.Stop();
         AS_MainThread.loop = loop;
@@ -152,6 +152,7 @@ public class AudioTarget : MonoBehaviour
         AS_MainThread.clip = clip;
         AS_MainThread.Play();
         AudioManager.instance.Log("AudioManager: Successfully play _____ " + clip.name);
+        return true;
     }
 
     /// <summary>

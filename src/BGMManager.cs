@@ -18,6 +18,12 @@ public class BGMManager : MonoBehaviour
             // Same track name returns early so a repeated request does not restart the music.
             if (value == _currentBGM) return;
             _currentBGM = value;
+            // An empty name stops the music.
+            if (string.IsNullOrEmpty(value))
+            {
+                AudioManager.instance.Stop(AudioTargetName.None);
+                return;
+            }
             AudioManager.instance.Play(
                 "BGM/" + value,
                 AudioTargetName.None,

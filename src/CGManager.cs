@@ -57,6 +57,8 @@ public class CGManager : MonoBehaviour
         }
     }
 
+    private bool isLeaving = false;
+
     private void Awake()
     {
         instance = this;
@@ -131,6 +133,13 @@ public class CGManager : MonoBehaviour
             Debug.LogError("[CGManager] Cant leave CG while no CG is ongoing");
             return;
         }
+
+        // A second Leave while the first one fades is ignored.
+        if (instance.isLeaving)
+        {
+            return;
+        }
+        instance.isLeaving = true;
 
         instance.StartCoroutine(instance.Coroutine_Leave());
     }
@@ -221,6 +230,7 @@ public class CGManager : MonoBehaviour
 
         // ！！！不能删掉此句哦，不然这次操作就是个死结了
         currentCGTask = null;
+        isLeaving = false;
     }
 
     ///-------------------- CG解锁相关 --------------------

@@ -67,6 +67,8 @@ public class CharacterSelectionManager : MonoBehaviour
                 //Unlock available
                 theMaterial.SetFloat("_Locked", 0f);
                 theButton.OnClickUpAndHover.AddListener(() => {
+                    foreach (CharacterSelectionButton button in theCharacterSelectionManager.characterSelectionButtons)
+                        button.isSelected = false;
                     isSelected = true;
                     theCharacterSelectionManager.characterIdentity = characterConfig.characterIdentity;
                 });
@@ -82,9 +84,9 @@ public class CharacterSelectionManager : MonoBehaviour
                         if (result)
                         {
                             AudioManager.instance.PlayUISFX("UI/Hint");
-                            // After a successful purchase, Reset rebuilds page 0, so the slot now
-                            // passes the unlock check and becomes selectable.
-                            theCharacterSelectionManager.Reset();
+                            // After a successful purchase the current page is rebuilt, so the slot
+                            // now passes the unlock check and becomes selectable.
+                            theCharacterSelectionManager.OnPageTurn(theCharacterSelectionManager.currentPage);
                         }
                     });
                 });

@@ -22,6 +22,7 @@ public class ChrController : MonoBehaviour
     private Target target;
 
     private IEnumerator CoroutineHandle_Set;
+    private MonoBehaviour CoroutineRunner_Set;
 
     #region Character Define
 
@@ -104,6 +105,11 @@ public class ChrController : MonoBehaviour
     /// </summary>
     public void Set(MonoBehaviour monoBehaviour, string arg_ChrName, string arg_BodyName, string arg_HeadwearName, string arg_BodyAnimation, string arg_FaceAnimation, bool arg_IsEyeDirReversed)
     {
+        // A newer request cancels the pending one, so only the latest arguments are applied.
+        if (CoroutineHandle_Set != null && CoroutineRunner_Set != null)
+            CoroutineRunner_Set.StopCoroutine(CoroutineHandle_Set);
+        CoroutineHandle_Set = null;
+
         if ((monoBehaviour == null) || (arg_ChrName == lastChr))
             DoSet(arg_ChrName, arg_BodyName, arg_HeadwearName, arg_BodyAnimation, arg_FaceAnimation, arg_IsEyeDirReversed);
         else
@@ -111,10 +117,7 @@ public class ChrController : MonoBehaviour
             // Sentinel that IsChrChanging reports and that makes a repeat call during the
             // transition take the animated path again instead of matching the old name.
             lastChr = "_ChrChanging";
-            // A newer request cancels the pending one, so only the latest arguments are applied
-            // after the rewind.
-            if (CoroutineHandle_Set != null)
-                monoBehaviour.StopCoroutine(CoroutineHandle_Set);
+            CoroutineRunner_Set = monoBehaviour;
             CoroutineHandle_Set = PlaySocketAnimation_OnChrChanged(() => { DoSet(arg_ChrName, arg_BodyName, arg_HeadwearName, arg_BodyAnimation, arg_FaceAnimation, arg_IsEyeDirReversed); });
             monoBehaviour.StartCoroutine(CoroutineHandle_Set);
         }

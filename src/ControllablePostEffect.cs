@@ -84,6 +84,11 @@ public class ControllablePostEffect : MonoBehaviour {
             theMaterial = new Material(theMaterial);
     }
 
+    void OnDestroy() {
+        if (theMaterial != null)
+            Destroy(theMaterial);
+    }
+
     IEnumerator Start() {
         while (true) {
             // The value getter advances the easing, so it is read exactly once per frame here.
@@ -100,7 +105,7 @@ public class ControllablePostEffect : MonoBehaviour {
 
     void OnRenderImage(RenderTexture src, RenderTexture dest) {
         // apply effect
-        Graphics.Blit(src, null, theMaterial);
+        Graphics.Blit(src, dest, theMaterial);
     }
     #endregion
 

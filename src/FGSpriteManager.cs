@@ -36,7 +36,7 @@ public class FGSpriteManager : MonoBehaviour
     {
         // Sprites are compared by file name only, so a path whose last part matches skips the
         // reload and entrance sound.
-        bool needUpdate = (img.sprite == null) || (img.sprite.name != spriteName.Substring(spriteName.LastIndexOf('/') + 1));
+        bool needUpdate = (img.sprite == null) || (spriteName == null) || (img.sprite.name != spriteName.Substring(spriteName.LastIndexOf('/') + 1));
 
         if (needUpdate)
             scale = 0f;

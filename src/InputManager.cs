@@ -18,7 +18,7 @@ public class InputManager : MonoBehaviour
 				DontDestroyOnLoad(go);
 				_instance = go.GetComponent<InputManager>();
 
-				// On any other platform the events stay null and reading them throws.
+				// Any other platform reads the mouse and keyboard as on Windows.
 				if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 				{
 					_instance.InitForMobile();
@@ -30,6 +30,10 @@ public class InputManager : MonoBehaviour
 				else if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 				{
 					_instance.InitForMacOS();
+				}
+				else
+				{
+					_instance.InitForWindows();
 				}
 			}
 			return _instance;

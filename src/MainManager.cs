@@ -279,7 +279,7 @@ public class MainManager : MonoBehaviour
     IEnumerator QA()
     {
         string[] dialogQABegin = new string[] {
-            "感謝體驗《Tender Land》試玩版，請完成8個選擇題，支持我們的開發。",
+            "感謝體驗《Tender Land》試玩版，請完成6個選擇題，支持我們的開發。",
         };
 
         string[] dialogQAEnd = new string[] {

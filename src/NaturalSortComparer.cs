@@ -34,7 +34,9 @@ public class NaturalSortComparer : IComparer<string>
                 // Runs longer than int.MaxValue fail to parse and fall back to text comparison.
                 if (int.TryParse(xi, out xn) && int.TryParse(yi, out yn))
                 {
-                    return xn.CompareTo(yn);
+                    // Equal numbers written apart, such as "01" and "1", leave it to the later parts.
+                    if (xn != yn)
+                        return xn.CompareTo(yn);
                 }
                 else
                 {

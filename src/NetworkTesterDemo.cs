@@ -91,6 +91,7 @@ public class NetworkTesterDemo : MonoBehaviour
             timeout -= Time.deltaTime;
             yield return 0;
         }
+        www.Dispose();
 
         if (result)
         {

@@ -123,9 +123,8 @@ public static class SolvoRioManager
                 {
                     if (!string.IsNullOrEmpty(product))
                     {
-                        // OnPurchase is invoked without a null check, so a subscriber must exist
-                        // before any purchase or restore result arrives.
-                        OnPurchase(product);
+                        if (OnPurchase != null)
+                            OnPurchase(product);
                     }
                 }
             }
@@ -168,7 +167,7 @@ public static class SolvoRioManager
         Action<bool> onResult = (result) =>
         {
             // OnPurchase event should be emited earlier than callback
-            if (result)
+            if (result && OnPurchase != null)
                 OnPurchase(productId);
 
             if (callback != null)

@@ -21,15 +21,18 @@ public abstract class TypeGetter
             //Get the name of assembly.   
             var AssemblyName = TypeName.Substring(0,
                 TypeName.IndexOf('.')); //assume that first part of the Full name is the name of assembly.   
-            // Assembly.Load throws rather than returning null when the name does not resolve, so a
-            // namespace that is not an assembly name throws here.
-            var asmb = Assembly.Load(AssemblyName);
-            if (asmb == null)
+            // Assembly.Load throws rather than returning null when the name does not resolve, as
+            // for a namespace that is not an assembly name; the referenced assemblies come next.
+            Assembly asmb = null;
+            try
             {
-                return null;
+                asmb = Assembly.Load(AssemblyName);
+            }
+            catch (System.IO.IOException)
+            {
             }
 
-            theType = asmb.GetType(TypeName);
+            theType = asmb == null ? null : asmb.GetType(TypeName);
             if (theType != null)
             {
                 return theType;

@@ -27,8 +27,10 @@ namespace NullableValueType {
 						return this.hasValue ? this.value.ToString() : "Null";
 				}
 
-				public bool Equals(object other) {
-						return this.GetValue().Equals(other);
+				public override bool Equals(object other) {
+						if (other is NullableFloat)
+								return this.hasValue == ((NullableFloat)other).hasValue && this.GetValue().Equals(((NullableFloat)other).GetValue());
+						return this.hasValue && this.value.Equals(other);
 				}
 
 				public override int GetHashCode() {

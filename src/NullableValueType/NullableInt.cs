@@ -31,8 +31,10 @@ namespace NullableValueType {
 						return this.hasValue ? this.value.ToString() : "Null";
 				}
 
-				public bool Equals(object other) {
-						return this.GetValue().Equals(other);
+				public override bool Equals(object other) {
+						if (other is NullableInt)
+								return this.hasValue == ((NullableInt)other).hasValue && this.GetValue().Equals(((NullableInt)other).GetValue());
+						return this.hasValue && this.value.Equals(other);
 				}
 
 				public override int GetHashCode() {

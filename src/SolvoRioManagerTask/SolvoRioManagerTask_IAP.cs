@@ -199,6 +199,9 @@ namespace SolvoRioManagerTask
 			base.OnEnd();
 
 			SolvoRioEngine.OnPayComplete -= OnPayComplete;
+			Destroy(styleScreenMask.normal.background);
+			Destroy(styleMainLabel.normal.background);
+			Destroy(styleMinorLabel.normal.background);
 		}
 
 		private void OnGUI()
@@ -304,8 +307,8 @@ namespace SolvoRioManagerTask
 			labelMainText = result ? GetText(TextType.Success) : GetText(TextType.Fail);
 			labelMinorText = null;
 			labelColor = Color.white;
-			// WaitForSeconds uses scaled time; with Time.timeScale at 0 this wait never ends.
-			yield return new WaitForSeconds(2);
+			// Real time, so the result still ends the task while Time.timeScale is 0.
+			yield return new WaitForSecondsRealtime(2);
 
             float startTime = Time.realtimeSinceStartup;
 			float duration = 0f;

@@ -106,6 +106,21 @@ namespace UnityEngine
 		}
 	}
 
+	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		readonly float waitUntil;
+
+		public WaitForSecondsRealtime(float time)
+		{
+			waitUntil = Time.realtimeSinceStartup + time;
+		}
+
+		public override bool keepWaiting
+		{
+			get { return Time.realtimeSinceStartup < waitUntil; }
+		}
+	}
+
 	public class AsyncOperation : YieldInstruction
 	{
 		internal Action onActivate;

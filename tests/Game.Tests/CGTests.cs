@@ -44,7 +44,7 @@ quit", "Android");
             string[] screens = output.Split("--- screen ---");
             Assert.Contains("Image CG Canvas/_Shot: CGs/Matt_Perfect", screens[1]);
             Assert.Contains("Text CGManager/_CGUI/_Controls/_Leave/_Label: 返回", screens[1]);
-            Assert.Contains("Audio AudioManager: BGM/Romantic (loop) volume 0.00", screens[1]);
+            Assert.DoesNotContain("BGM/Romantic", screens[1]);
             Assert.DoesNotContain("Model Canvas/_Characters", screens[1]);
             Assert.DoesNotContain("CG Canvas", screens[2]);
             Assert.Contains("Text Canvas/_Dialog/_Content: ……我也一直喜歡你，Matt。", screens[2]);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using NullableValueType;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,18 @@ namespace Game.Tests
             Assert.Equal(typeof(string), TypeGetter.GetType("System.String"));
             Assert.Equal(typeof(GameConfig), TypeGetter.GetType("GameConfig"));
             Assert.Equal(typeof(GameObject), TypeGetter.GetType("UnityEngine.GameObject"));
+            Assert.Equal(typeof(com.analysdk.unity3d.AnalySDK), TypeGetter.GetType("com.analysdk.unity3d.AnalySDK"));
+        }
+
+        [Fact]
+        public void Nullable_holders_equal_the_same_value_and_null_equals_only_null()
+        {
+            Assert.True(new NullableInt(3).Equals(new NullableInt(3)));
+            Assert.True(new NullableInt().Equals(new NullableInt()));
+            Assert.False(new NullableInt().Equals(-1));
+            Assert.False(new NullableInt().Equals(new NullableInt(-1)));
+            Assert.True(new NullableFloat(0.5f).Equals(new NullableFloat(0.5f)));
+            Assert.False(new NullableFloat().Equals(-1f));
         }
     }
 }
