@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Platform-neutral input: touch on Android and iOS, left mouse button and left Ctrl on Windows and
-/// macOS.
+/// Platform-neutral input: touch on Android and iOS, left mouse button and left Ctrl on Windows,
+/// macOS and any other platform.
 /// </summary>
 public class InputManager : MonoBehaviour
 {
