@@ -118,8 +118,7 @@ public class ChrDefiner : MonoBehaviour
     public void Define(ChrData theChrData, string theBodyName, string theHeadwearName, Vector3 scalingPivit = default(Vector3),
         Callback_Define callback = null)
     {
-        DefineResult result;
-        result = new DefineResult();
+        DefineResult result = new DefineResult();
 
         // 設定高度
         SetHeight(theChrData.height, scalingPivit);
@@ -182,18 +181,18 @@ public class ChrDefiner : MonoBehaviour
         }
 
         // Animate On
-        var i0 = _renderer_Head.sharedMesh.GetBlendShapeIndex("Head_" + chrName);
+        var blendShapeIndex = _renderer_Head.sharedMesh.GetBlendShapeIndex("Head_" + chrName);
 
         // "Leo" has no blend shape of his own and uses the neutral head, so a missing shape still
         // counts as found for him.
-        if (i0 == -1 && chrName != "Leo")
+        if (blendShapeIndex == -1 && chrName != "Leo")
         {
             return false;
         }
 
-        if (i0 != -1)
+        if (blendShapeIndex != -1)
         {
-            _renderer_Head.SetBlendShapeWeight(i0, 100);
+            _renderer_Head.SetBlendShapeWeight(blendShapeIndex, 100);
         }
 
         // Result
@@ -246,14 +245,14 @@ public class ChrDefiner : MonoBehaviour
     /// </summary>
     private void SetHeadwear(ChrData.MeshMatsPack[] thePacks)
     {
-        var n0 = 0;
-        for (; n0 < thePacks.Length; n0++)
+        var n = 0;
+        for (; n < thePacks.Length; n++)
         {
             HeadwearTemplate theTemplate;
 
-            if (n0 < theHeadwearTemplates.Count)
+            if (n < theHeadwearTemplates.Count)
             {
-                theTemplate = theHeadwearTemplates[n0];
+                theTemplate = theHeadwearTemplates[n];
             }
             else
             {
@@ -275,7 +274,7 @@ public class ChrDefiner : MonoBehaviour
 
             theTemplate.gameObject.SetActive(true);
 
-            var thePack = thePacks[n0];
+            var thePack = thePacks[n];
             if (thePack == null || thePack.mesh == null)
             {
                 theTemplate.SetMesh(null);
@@ -296,9 +295,9 @@ public class ChrDefiner : MonoBehaviour
             }
         }
 
-        for (; n0 < theHeadwearTemplates.Count; n0++)
+        for (; n < theHeadwearTemplates.Count; n++)
         {
-            theHeadwearTemplates[n0].gameObject.SetActive(false);
+            theHeadwearTemplates[n].gameObject.SetActive(false);
         }
     }
 
