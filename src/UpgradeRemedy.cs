@@ -3,7 +3,7 @@ using UnityEngine;
 // 版本升級補償機制，在 Player Prefs 沒有清除時，每個 Build 版本都需要進行補償
 public class UpgradeRemedy
 {
-    const uint currentVersion = 0;
+    const int currentVersion = 0;
     /// <summary>
     /// Migrates save data written by the version given; each case moves data one version forward.
     /// </summary>
@@ -56,7 +56,7 @@ public class UpgradeRemedy
         int recordedVersion = PlayerPrefs.GetInt(recordKey, -1);
 
         // 按版本順序進行補償
-        for (int i = recordedVersion; i < 0; ++i)
+        for (int i = recordedVersion; i < currentVersion; ++i)
         {
             Debug.Log("[UpgradeRemedy] " + i + "->" + (i + 1));
             Remedy(i);
@@ -65,6 +65,6 @@ public class UpgradeRemedy
         Remedy(recordedVersion);
 
         // 標記升級版本
-        PlayerPrefs.SetInt(recordKey, 0);
+        PlayerPrefs.SetInt(recordKey, currentVersion);
     }
 }
