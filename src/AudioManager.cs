@@ -103,7 +103,7 @@ public class AudioManager : MonoBehaviour
             // When two targets share a name, the later one in the list wins.
             if (audioTargetsDic.ContainsKey(item.target))
             {
-                Log(("AudioManager: Find some AudioTarget with same AudioTargetName,there should be only one instance for every AudioTargetName,the new one will be registered"));
+                Log("AudioManager: Find some AudioTarget with same AudioTargetName,there should be only one instance for every AudioTargetName,the new one will be registered");
                 audioTargetsDic[item.target] = item;
                 continue;
             }
@@ -171,10 +171,10 @@ public class AudioManager : MonoBehaviour
         {
             // Clips load from Resources by name and stay cached for the manager's lifetime; failed
             // loads are not cached and are retried on the next call.
-            clip = Resources.Load<AudioClip>(string.Format("{0}", clipName));
+            clip = Resources.Load<AudioClip>(clipName);
             if (clip == null)
             {
-                Log(("AudioManager: Cant find clip in Resources fold _____ " + clipName));
+                Log("AudioManager: Cant find clip in Resources fold _____ " + clipName);
                 return null;
             }
 
@@ -190,7 +190,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioTargetsDic == null || !audioTargetsDic.ContainsKey(audioTargetName) || audioTargetsDic[audioTargetName] == null)
         {
-            Log(("AudioManager: Cant find target _____ " + audioTargetName.ToString()));
+            Log("AudioManager: Cant find target _____ " + audioTargetName.ToString());
             return null;
         }
         return audioTargetsDic[audioTargetName];

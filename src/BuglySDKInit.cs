@@ -14,9 +14,8 @@ public static class BuglySDKInit
         // Debug mode stays on for every build.
         BuglyAgent.ConfigDebugMode(true);
 
-        string ID = string.Empty;
         // The Android ID is always used, whatever the platform.
-        ID = BuglyAppIDForAndroid;
+        string ID = BuglyAppIDForAndroid;
 
         BuglyAgent.InitWithAppId(ID);
         BuglyAgent.EnableExceptionHandler();

@@ -131,8 +131,7 @@ public class ChrController : MonoBehaviour
                 (!string.IsNullOrEmpty(arg_BodyName)) &&
                 (!string.IsNullOrEmpty(arg_HeadwearName)) &&
                 (!string.IsNullOrEmpty(arg_BodyAnimation)) &&
-                (!string.IsNullOrEmpty(arg_FaceAnimation)) &&
-                true);
+                (!string.IsNullOrEmpty(arg_FaceAnimation)));
 
         // Hidden characters forget their cached state so the next show re-fires every trigger
         // instead of skipping them as unchanged.

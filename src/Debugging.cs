@@ -199,9 +199,8 @@ public class Inspection : MonoBehaviour
             {
                 // Restarting the game applies the new progress; this writes into the live data
                 // object rather than a copy.
-                SaveDataGOG newData = MainManager.data;
-                newData.progress = value;
-                MainManager.StartGame(newData);
+                MainManager.data.progress = value;
+                MainManager.StartGame(MainManager.data);
             }
     }
 }

@@ -72,9 +72,7 @@ public class GalleryManager : MonoBehaviour
     /// </summary>
     public void OpenGalleryWithPassThroughAnimation(int characterIndex = 0)
     {
-        bool result = TryOpenGallery(characterIndex);
-
-        if (!result)
+        if (!TryOpenGallery(characterIndex))
         {
             return;
         }

@@ -2,7 +2,6 @@ using Extend;
 using EXLReader;
 using EXLReader.EXLData;
 using NullableValueType;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -251,10 +250,6 @@ public class MainManager : MonoBehaviour
         ReturnToTitleScreen();
     }
 
-
-
-    static Action ds;
-
     public class QAContent
     {
         public string question;
@@ -317,17 +312,7 @@ public class MainManager : MonoBehaviour
         for (int i = 0; i < dialogQABegin.Length; i++)
         {
             DialogManager.instance.SetDialog(null, dialogQABegin[i], null);
-            yield return new WaitUntil(() =>
-            {
-                if (!DialogManager.instance.isLerping)
-        		{
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
-            });
+            yield return new WaitUntil(() => !DialogManager.instance.isLerping);
             yield return new WaitUntil(() => InputManager.instance.TouchDown.value && UGUIUtility.isHitNothing);
         }
 
@@ -337,25 +322,15 @@ public class MainManager : MonoBehaviour
         {
             QAContent current = QAContents[i];
             DialogManager.instance.SetDialog(null, current.question, null);
-            yield return new WaitUntil(() =>
-            {
-                if (!DialogManager.instance.isLerping)
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
-            });
+            yield return new WaitUntil(() => !DialogManager.instance.isLerping);
 
 			// Each answer is numbered from 1 in slot order, for example the third option reports
 			// 3. Empty slots get a null jump and are not shown.
-			ChoiceManager.instance.SetValue(current.answers[0], string.IsNullOrEmpty(current.answers[0]) ? default(NullableInt) : (NullableInt)1,
-											current.answers[1], string.IsNullOrEmpty(current.answers[1]) ? default(NullableInt) : (NullableInt)2,
-											current.answers[2], string.IsNullOrEmpty(current.answers[2]) ? default(NullableInt) : (NullableInt)3,
-											current.answers[3], string.IsNullOrEmpty(current.answers[3]) ? default(NullableInt) : (NullableInt)4,
-											current.answers[4], string.IsNullOrEmpty(current.answers[4]) ? default(NullableInt) : (NullableInt)5);
+			ChoiceManager.instance.SetValue(current.answers[0], string.IsNullOrEmpty(current.answers[0]) ? default(NullableInt) : 1,
+											current.answers[1], string.IsNullOrEmpty(current.answers[1]) ? default(NullableInt) : 2,
+											current.answers[2], string.IsNullOrEmpty(current.answers[2]) ? default(NullableInt) : 3,
+											current.answers[3], string.IsNullOrEmpty(current.answers[3]) ? default(NullableInt) : 4,
+											current.answers[4], string.IsNullOrEmpty(current.answers[4]) ? default(NullableInt) : 5);
 			yield return new WaitUntil(() => !ChoiceManager.instance.result.IsNull());
 
             // Keys are the question numbers 1..6 and values are the chosen option numbers as
@@ -371,17 +346,7 @@ public class MainManager : MonoBehaviour
 		for (int i = 0; i < dialogQAEnd.Length; i++)
 		{
 			DialogManager.instance.SetDialog(null, dialogQAEnd[i], null);
-			yield return new WaitUntil(() =>
-			{
-				if (!DialogManager.instance.isLerping)
-				{
-					return true;
-				}
-				else
-				{
-					return false;
-				}
-			});
+			yield return new WaitUntil(() => !DialogManager.instance.isLerping);
 			yield return new WaitUntil(() => InputManager.instance.TouchDown.value && UGUIUtility.isHitNothing);
 		}
     }

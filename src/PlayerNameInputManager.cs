@@ -96,11 +96,7 @@ public class PlayerNameInputManager : MonoBehaviour
 
     private bool IsNameUsedByNpc(string value)
     {
-        if (npcNames.list.Contains(value))
-        {
-            return true;
-        }
-        return false;
+        return npcNames.list.Contains(value);
     }
 
     private bool ContainSensitiveWords(string value)

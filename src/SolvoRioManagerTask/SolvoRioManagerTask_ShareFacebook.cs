@@ -39,7 +39,7 @@ namespace SolvoRioManagerTask
 
         private void OnShareComplete(int retCode, string json)
         {
-            End(retCode == 0 ? true : false);
+            End(retCode == 0);
         }
 
         /// <summary>
